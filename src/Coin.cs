@@ -1,0 +1,58 @@
+using UnityEngine;
+
+/// <summary>
+/// Flies to Target, then to Target2 while matching its rotation; on arrival it advances the main
+/// tutorial and hides itself.
+/// </summary>
+public class Coin : MonoBehaviour {
+
+	public Transform Target;
+	public Transform Target2;
+
+	private Transform Tr;
+	
+	public bool ToFinalTarget;
+	public int CoinValueInCents = 1;
+	
+	private GameManager GM;
+	
+	void Start () {
+		GM = FindObjectOfType<GameManager> ();
+		Tr = transform;
+	}
+	
+	
+	void Update () {
+		
+		if (ToFinalTarget == true) {
+			
+			
+			Tr.position = Vector3.MoveTowards(Tr.position, Target2.position, 8 * Time.deltaTime);
+			
+			// MoveTowards on Euler angles goes component by component without wrapping, so an
+			// angle near 0 going to one near 360 turns the long way.
+			Tr.eulerAngles =Vector3.MoveTowards(Tr.eulerAngles, Target2.eulerAngles, 10 * Time.deltaTime);
+			
+			if (Vector3.Distance(Tr.position, Target2.position) < 0.1f) {
+				// Resets the counter to 0 so GameManager.NextTutorial can act when the first panel
+				// is showing.
+				GM.tutorialint = 0;
+				GM.NextTutorial();
+				GetComponent<ObjectRotater>().enabled = true;
+				ToFinalTarget = false;
+				gameObject.SetActive(false);
+			}
+		} else {
+			
+			Tr.position = Vector3.MoveTowards(Tr.position, Target.position, 8 * Time.deltaTime);
+			
+			
+			if (Vector3.Distance(Tr.position, Target.position) < 0.1f) {
+				ToFinalTarget  = true;
+				// The spin stops while heading for the final target and is turned back on when the
+				// coin is hidden.
+				GetComponent<ObjectRotater>().enabled = false;
+			}
+		}
+	}
+}
