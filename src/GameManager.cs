@@ -120,9 +120,10 @@ public class GameManager : MonoBehaviour {
 		
 		
 		
-		// The tutorial overlay is closed once the timer passes 12, but nothing in this class moves
-		// it past the 1 it is set to at game start.
+		// The timer runs from the 1 it is set to at game start; the tutorial overlay is closed once
+		// it passes 12.
 		if (TutorialTimer >= 1) {
+			TutorialTimer += Time.deltaTime;
 			if (TutorialTimer > 12) {
 				TutorialTimer = 0;
 				UI_Tutorial.SetActive(false);

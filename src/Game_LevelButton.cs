@@ -18,12 +18,14 @@ public class Game_LevelButton : MonoBehaviour {
 	void OnEnable () {
 
 		// Splits the object name on non-digits and keeps the last number that parses, e.g. "Level
-		// (12)" gives 12. A name ending in non-digits leaves an empty last piece, which sets Num
-		// to 0.
+		// (12)" gives 12; empty pieces are skipped.
 		string[] stringNumbers = System.Text.RegularExpressions.Regex.Split (transform.name, @"\D+");
 		
 		foreach(string numString in stringNumbers) {
-			int.TryParse(numString, out Num);
+			int Parsed;
+			if (int.TryParse(numString, out Parsed)) {
+				Num = Parsed;
+			}
 		}
 
 		if (Num <= PlayerPrefs.GetInt ("Game_LevelsUnlocked")) {
