@@ -126,9 +126,8 @@ namespace UnityEngine
 
     public class Material : Object
     {
-        readonly Dictionary<string, float> Floats = new Dictionary<string, float>();
-        public void SetFloat(string name, float value) => Floats[name] = value;
-        public float GetFloat(string name) => Floats.GetValueOrDefault(name);
+        // Shader values only matter to the renderer, which is not rebuilt.
+        public void SetFloat(string name, float value) { }
     }
 
     public class Renderer : Behaviour
