@@ -15,8 +15,10 @@ public class BA_Building : MonoBehaviour
     public long MoneyPerTick;
     public float TicksPerSecond;
 
-    // The base price of this building's type, taken from BA_Manager when loading.
+    // The base price and price increment of this building's type, taken from BA_Manager when
+    // loading.
     public long BuildingPrice;
+    int PriceIncrement;
 
     public RenderTexture Render_Texture;
 
@@ -27,20 +29,24 @@ public class BA_Building : MonoBehaviour
         BA = GetComponentInParent<BA_BuildingArea>();
 
         BuildingPrice = BA_Manager.Instance.BasePrice_Urban;
+        PriceIncrement = BA_Manager.Instance.BasePrice_Urban_Increment;
 
         if (BuildingType == BA_BuildingArea.BuildingTypes.Industrial)
         {
             BuildingPrice = BA_Manager.Instance.BasePrice_Industrial;
+            PriceIncrement = BA_Manager.Instance.BasePrice_Industrial_Increment;
         }
 
         if (BuildingType == BA_BuildingArea.BuildingTypes.Factory)
         {
             BuildingPrice = BA_Manager.Instance.BasePrice_Factory;
+            PriceIncrement = BA_Manager.Instance.BasePrice_Factory_Increment;
         }
 
         if (BuildingType == BA_BuildingArea.BuildingTypes.Stadium)
         {
             BuildingPrice = BA_Manager.Instance.BasePrice_Stadium;
+            PriceIncrement = BA_Manager.Instance.BasePrice_Stadium_Increment;
         }
     }
 
@@ -50,23 +56,6 @@ public class BA_Building : MonoBehaviour
     /// </summary>
     public long GetBuildingPrice()
     {
-        int Increment = BA_Manager.Instance.BasePrice_Urban_Increment;
-
-        if (BuildingType == BA_BuildingArea.BuildingTypes.Industrial)
-        {
-            Increment = BA_Manager.Instance.BasePrice_Industrial_Increment;
-        }
-
-        if (BuildingType == BA_BuildingArea.BuildingTypes.Factory)
-        {
-            Increment = BA_Manager.Instance.BasePrice_Factory_Increment;
-        }
-
-        if (BuildingType == BA_BuildingArea.BuildingTypes.Stadium)
-        {
-            Increment = BA_Manager.Instance.BasePrice_Stadium_Increment;
-        }
-
-        return BuildingPrice * (long)Mathf.Pow(Increment, BuildingID - 1);
+        return BuildingPrice * (long)Mathf.Pow(PriceIncrement, BuildingID - 1);
     }
 }
