@@ -134,7 +134,7 @@ namespace UnityEngine
     {
         Material[] Materials = { new Material { name = "" } };
 
-        public Material material { get => Materials[0]; set => Materials[0] = value; }
+        public Material material => Materials[0];
 
         public Material[] materials
         {

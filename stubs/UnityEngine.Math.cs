@@ -10,7 +10,6 @@ namespace UnityEngine
 
         public Vector3(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
 
-        public static Vector3 zero => new Vector3(0, 0, 0);
         public float this[int i] => i == 0 ? x : i == 1 ? y : z;
         public float magnitude => System.MathF.Sqrt(x * x + y * y + z * z);
         public Vector3 normalized => this / magnitude;
