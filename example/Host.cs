@@ -40,11 +40,11 @@ public static partial class Host
         {
             switch (Words[0])
             {
-                case "wait": Wait(float.Parse(Words[1], CultureInfo.InvariantCulture)); break;
+                case "wait": Wait(Number(Words[1])); break;
                 case "press": Press(Rest); break;
                 case "tap": Drag(Rest); break;
                 case "swipe": Drag(Words.Skip(1).ToArray()); break;
-                case "stick": Stick(float.Parse(Words[1], CultureInfo.InvariantCulture), float.Parse(Words[2], CultureInfo.InvariantCulture), float.Parse(Words[3], CultureInfo.InvariantCulture)); break;
+                case "stick": Stick(Number(Words[1]), Number(Words[2]), Number(Words[3])); break;
                 case "key":
                     Input.KeysDown.Add(Enum.Parse<KeyCode>(Words[1]));
                     Engine.Frame(FrameTime);
@@ -65,7 +65,9 @@ public static partial class Host
         return true;
     }
 
-    public static void Wait(float Seconds)
+    static float Number(string Word) => float.Parse(Word, CultureInfo.InvariantCulture);
+
+    static void Wait(float Seconds)
     {
         for (int i = 0; i < Math.Round(Seconds / FrameTime); i++) Engine.Frame(FrameTime);
     }
