@@ -546,7 +546,7 @@ public class BA_BuildingArea : MonoBehaviour
             return (Value / 1000000000).ToString("0.##B");
         }
 
-        if (Value >= 100000000)
+        if (Value >= 10000000)
         {
             return (Value / 1000000).ToString("0.#M");
         }
@@ -556,7 +556,7 @@ public class BA_BuildingArea : MonoBehaviour
             return (Value / 1000000).ToString("0.##M");
         }
 
-        if (Value >= 100000)
+        if (Value >= 10000)
         {
             return (Value / 1000).ToString("0.#K");
         }

@@ -45,8 +45,9 @@ public class BA_RenderBuildings : MonoBehaviour {
 
 					// Shrinks the building by 0.025 per axis until every mesh vertex is inside the
 					// camera frustum, all in one frame, e.g. from scale 1 it takes 8 steps to
-					// reach 0.8.
-					while (!IsInFrustum (RenderCam, BA.ChildBuildings[i].gameObject)) {
+					// reach 0.8. It stops before the scale would pass zero, as no scale fits a
+					// building whose pivot is out of sight.
+					while (!IsInFrustum (RenderCam, BA.ChildBuildings[i].gameObject) && BA.ChildBuildings[i].transform.localScale.x > 0.025f) {
 
 						BA.ChildBuildings[i].transform.localScale = new Vector3 (BA.ChildBuildings[i].transform.localScale.x -0.025f,
 						                                                         BA.ChildBuildings[i].transform.localScale.y -0.025f,
@@ -67,7 +68,7 @@ public class BA_RenderBuildings : MonoBehaviour {
 					
 					BA.ChildBuildings[i].gameObject.SetActive(true);
 					
-					while (!IsInFrustum (RenderCam, BA.ChildBuildings[i].gameObject)) {
+					while (!IsInFrustum (RenderCam, BA.ChildBuildings[i].gameObject) && BA.ChildBuildings[i].transform.localScale.x > 0.025f) {
 						
 						BA.ChildBuildings[i].transform.localScale = new Vector3 (BA.ChildBuildings[i].transform.localScale.x -0.025f,
 						                                                         BA.ChildBuildings[i].transform.localScale.y -0.025f,
@@ -86,7 +87,7 @@ public class BA_RenderBuildings : MonoBehaviour {
 					
 					BA.ChildBuildings[i].gameObject.SetActive(true);
 					
-					while (!IsInFrustum (RenderCam, BA.ChildBuildings[i].gameObject)) {
+					while (!IsInFrustum (RenderCam, BA.ChildBuildings[i].gameObject) && BA.ChildBuildings[i].transform.localScale.x > 0.025f) {
 						
 						BA.ChildBuildings[i].transform.localScale = new Vector3 (BA.ChildBuildings[i].transform.localScale.x -0.025f,
 						                                                         BA.ChildBuildings[i].transform.localScale.y -0.025f,
@@ -105,7 +106,7 @@ public class BA_RenderBuildings : MonoBehaviour {
 					
 					BA.ChildBuildings[i].gameObject.SetActive(true);
 					
-					while (!IsInFrustum (RenderCam, BA.ChildBuildings[i].gameObject)) {
+					while (!IsInFrustum (RenderCam, BA.ChildBuildings[i].gameObject) && BA.ChildBuildings[i].transform.localScale.x > 0.025f) {
 						
 						BA.ChildBuildings[i].transform.localScale = new Vector3 (BA.ChildBuildings[i].transform.localScale.x -0.025f,
 						                                                         BA.ChildBuildings[i].transform.localScale.y -0.025f,

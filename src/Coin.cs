@@ -29,9 +29,11 @@ public class Coin : MonoBehaviour {
 			
 			Tr.position = Vector3.MoveTowards(Tr.position, Target2.position, 8 * Time.deltaTime);
 			
-			// MoveTowards on Euler angles goes component by component without wrapping, so an
-			// angle near 0 going to one near 360 turns the long way.
-			Tr.eulerAngles =Vector3.MoveTowards(Tr.eulerAngles, Target2.eulerAngles, 10 * Time.deltaTime);
+			// Each Euler angle heads for the nearest turn of the target's, so an angle near 0 going
+			// to one near 360 takes the short way.
+			Vector3 Angles = Tr.eulerAngles;
+			Vector3 ToTarget = new Vector3(Mathf.DeltaAngle(Angles.x, Target2.eulerAngles.x), Mathf.DeltaAngle(Angles.y, Target2.eulerAngles.y), Mathf.DeltaAngle(Angles.z, Target2.eulerAngles.z));
+			Tr.eulerAngles =Vector3.MoveTowards(Angles, Angles + ToTarget, 10 * Time.deltaTime);
 			
 			if (Vector3.Distance(Tr.position, Target2.position) < 0.1f) {
 				// Resets the counter to 0 so GameManager.NextTutorial can act when the first panel

@@ -59,6 +59,7 @@ namespace UnityEngine
     {
         public static float Pow(float f, float p) => System.MathF.Pow(f, p);
         public static float MoveTowards(float current, float target, float maxDelta) => System.Math.Abs(target - current) <= maxDelta ? target : current + System.Math.Sign(target - current) * maxDelta;
+        public static float DeltaAngle(float current, float target) { float D = (target - current) % 360; return D > 180 ? D - 360 : D <= -180 ? D + 360 : D; }
         public static float PingPong(float t, float length) => length - System.Math.Abs(t - System.MathF.Floor(t / (length * 2)) * length * 2 - length);
     }
 

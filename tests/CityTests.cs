@@ -181,6 +181,17 @@ public class CityTests : Play
     }
 
     [Fact]
+    public void APreviewOutOfTheRenderCamerasSightShrinksOnlyToZero()
+    {
+        Host.Start(1);
+        Transform Stadium = Get<BA_BuildingArea>("Lot_Reference").ChildBuildings.Last().transform;
+        Stadium.localPosition = new Vector3(0, 0, -20);
+        Assert.True(System.Threading.Tasks.Task.Run(() => Do("wait 1")).Wait(10000));
+        Assert.Null(Host.Find("RenderCam"));
+        Assert.InRange(Stadium.localScale.x, 0, 0.025f);
+    }
+
+    [Fact]
     public void C12_EveryFiveMinutesAnAdBreakEndsWithTheRatePrompt()
     {
         Start(1);
@@ -221,7 +232,7 @@ public class CityTests : Play
     public void FormatNumberShortensEachSuffixBand()
     {
         Start(1);
-        Assert.Equal(new[] { "999", "1.5K", "123.5K", "12.35M", "123.5M", "1.23B", "12.3T", "1.5Q", "1000Q" },
+        Assert.Equal(new[] { "999", "1.5K", "123.5K", "12.3M", "123.5M", "1.23B", "12.3T", "1.5Q", "1000Q" },
             new double[] { 999, 1500, 123456, 12345678, 123456789, 1234567890, 12345678901234, 1.5e15, 1e18 }.Select(Lot.FormatNumber));
     }
 
