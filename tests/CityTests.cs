@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Threading.Tasks;
 using UnityEngine;
 using Xunit;
 
@@ -181,12 +182,13 @@ public class CityTests : Play
     }
 
     [Fact]
-    public void APreviewOutOfTheRenderCamerasSightShrinksOnlyToZero()
+    public async Task APreviewOutOfTheRenderCamerasSightShrinksOnlyToZero()
     {
         Host.Start(1);
         Transform Stadium = Get<BA_BuildingArea>("Lot_Reference").ChildBuildings.Last().transform;
         Stadium.localPosition = new Vector3(0, 0, -20);
-        Assert.True(System.Threading.Tasks.Task.Run(() => Do("wait 1")).Wait(10000));
+        Task Render = Task.Run(() => Do("wait 1"));
+        Assert.Same(Render, await Task.WhenAny(Render, Task.Delay(10000)));
         Assert.Null(Host.Find("RenderCam"));
         Assert.InRange(Stadium.localScale.x, 0, 0.025f);
     }
