@@ -31,8 +31,8 @@ public class Coin : MonoBehaviour {
 			
 			// Each Euler angle heads for the nearest turn of the target's, so an angle near 0 going
 			// to one near 360 takes the short way.
-			Vector3 Angles = Tr.eulerAngles;
-			Vector3 ToTarget = new Vector3(Mathf.DeltaAngle(Angles.x, Target2.eulerAngles.x), Mathf.DeltaAngle(Angles.y, Target2.eulerAngles.y), Mathf.DeltaAngle(Angles.z, Target2.eulerAngles.z));
+			Vector3 Angles = Tr.eulerAngles, Goal = Target2.eulerAngles;
+			Vector3 ToTarget = new Vector3(Mathf.DeltaAngle(Angles.x, Goal.x), Mathf.DeltaAngle(Angles.y, Goal.y), Mathf.DeltaAngle(Angles.z, Goal.z));
 			Tr.eulerAngles =Vector3.MoveTowards(Angles, Angles + ToTarget, 10 * Time.deltaTime);
 			
 			if (Vector3.Distance(Tr.position, Target2.position) < 0.1f) {
