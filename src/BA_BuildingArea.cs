@@ -119,7 +119,7 @@ public class BA_BuildingArea : MonoBehaviour
         {
             // Fill is the elapsed fraction of one tick. For example, 2 ticks/s gives a 0.5 s
             // interval, so Timer 0.25 gives 0.5.
-            TickLoadingBar.material.SetFloat("_Fill", Timer / (1.0f / ((CurrentBuilding.TicksPerSecond * SpeedLevel))));
+            TickLoadingBar.material.SetFloat("_Fill", Timer / (1.0f / (CurrentBuilding.TicksPerSecond * SpeedLevel)));
         } else
         {
             TickLoadingBar.material.SetFloat("_Fill", 0);
@@ -127,13 +127,13 @@ public class BA_BuildingArea : MonoBehaviour
 
         // Timer resets to 0 rather than subtracting the interval, so at most one tick is paid per
         // frame and any leftover time is dropped.
-        if (Timer > (1.0f / ((CurrentBuilding.TicksPerSecond * SpeedLevel))))
+        if (Timer > 1.0f / (CurrentBuilding.TicksPerSecond * SpeedLevel))
         {
             Timer = 0;
 
             // Revenue grows with the fifth power of the level. For example, MoneyPerTick 10 at
             // level 2 pays 10 * 32 = 320 per tick, and at level 20 pays 10 * 3,200,000.
-            AddMoney((long)(CurrentBuilding.MoneyPerTick * (long)Mathf.Pow(RevenueLevel, 5)));
+            AddMoney(CurrentBuilding.MoneyPerTick * (long)Mathf.Pow(RevenueLevel, 5));
         }
     }
 
@@ -503,9 +503,7 @@ public class BA_BuildingArea : MonoBehaviour
     /// </summary>
     public long GetUpgradeprice(long L)
     {
-        long Temp = 0;
-        Temp = (CurrentBuilding.BuildingPrice / 100) + (long)Mathf.Pow(8 * ((1.07f + (CurrentBuilding.BuildingID / 100f))),L);
-        return Temp;
+        return (CurrentBuilding.BuildingPrice / 100) + (long)Mathf.Pow(8 * (1.07f + CurrentBuilding.BuildingID / 100f), L);
     }
 
     /// <summary>
@@ -566,6 +564,6 @@ public class BA_BuildingArea : MonoBehaviour
             return (Value / 1000).ToString("0.##K");
         }
 
-        return (Value).ToString("#,0");
+        return Value.ToString("#,0");
     }
 }

@@ -137,8 +137,7 @@ public class BA_RenderBuildings : MonoBehaviour {
 	/// </summary>
 	private bool IsInFrustum (Camera cam, GameObject GO) {
 
-		Plane[] Pl = GeometryUtility.CalculateFrustumPlanes(cam);
-		foreach(Plane p in Pl){
+		foreach(Plane p in GeometryUtility.CalculateFrustumPlanes(cam)){
 			foreach (Vector3 v in GO.GetComponent<MeshFilter>().mesh.vertices) {
 				if (p.GetDistanceToPoint (GO.transform.TransformPoint (v)) < 0) {
 					return false;
