@@ -9,12 +9,12 @@ public class BA_ScaleAnimation : MonoBehaviour {
 
 	private Image IMG;
 	private Transform Tr;
-	private Vector3 ls;
+	private Vector3 StartScale;
 	private bool Bigger = true;
 
 	void Start () {
 		Tr = transform;
-		ls = transform.localScale;
+		StartScale = transform.localScale;
 		IMG = GetComponent<Image> ();
 
 		// Starts disabled so Update runs only after Animate is called.
@@ -33,7 +33,7 @@ public class BA_ScaleAnimation : MonoBehaviour {
 			                             Tr.localScale.y + Time.deltaTime,
 			                             Tr.localScale.z + Time.deltaTime);
 				
-			if (Tr.localScale.x > ls.x + 0.1f) {
+			if (Tr.localScale.x > StartScale.x + 0.1f) {
 				Bigger = false;
 			}
 		} else {
@@ -44,7 +44,7 @@ public class BA_ScaleAnimation : MonoBehaviour {
 				
 			// Shrinking stops at or just under the starting scale, so repeated pulses can drift
 			// slightly smaller by up to one frame's deltaTime.
-			if (Tr.localScale.x <= ls.x) {
+			if (Tr.localScale.x <= StartScale.x) {
 				Bigger = true;
 				enabled = false;
 			}

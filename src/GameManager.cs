@@ -559,41 +559,36 @@ public class GameManager : MonoBehaviour {
 	/// Formats cents as "$:" plus dollars, a comma and cents, both padded to two digits, e.g. 1234
 	/// gives "$:12,34" and 5 gives "$:00,05". Negative values print as "$:00,00".
 	/// </summary>
-	public string CentsToString (int num) {
+	public string CentsToString (int cents) {
 
-		string txt = string.Empty;
+		int dollars = 0;
 		
-		int num2 = num;
-		int hundreds = 0;
-		
-		while (num2 >= 100) {
+		while (cents >= 100) {
 			
-			num2 -= 100;
-			hundreds +=1;
+			cents -= 100;
+			dollars +=1;
 			
 		}
 		
 		
-		string hundreds_str = hundreds.ToString ();
-		string num2_str = num2.ToString ();
-		if (hundreds < 10) {
-			hundreds_str = "0" + hundreds.ToString();
+		string dollars_str = dollars.ToString ();
+		string cents_str = cents.ToString ();
+		if (dollars < 10) {
+			dollars_str = "0" + dollars.ToString();
 		}
-		if (hundreds <= 0) {
-			hundreds_str = "00";
+		if (dollars <= 0) {
+			dollars_str = "00";
 		}
 		
-		if (num2 < 10) {
-			num2_str = "0" + num2.ToString();
+		if (cents < 10) {
+			cents_str = "0" + cents.ToString();
 		}
-		if (num2 <= 0) {
-			num2_str = "00";
+		if (cents <= 0) {
+			cents_str = "00";
 			
 		}
 		
-		txt = "$:" + hundreds_str + "," + num2_str;
-		
-		return txt;
+		return "$:" + dollars_str + "," + cents_str;
 		
 	}
 	

@@ -8,8 +8,8 @@ public class LookAtCamera : MonoBehaviour {
 
 	public bool Invert;
 
-	int num;
-	int num2;
+	int TurnInterval;
+	int FramesSinceTurn;
 
 	void Start () {
 
@@ -18,15 +18,15 @@ public class LookAtCamera : MonoBehaviour {
 
 		// Each instance turns toward the camera only every 2 to 10 frames, which spreads the work
 		// over frames.
-		num = Random.Range (1, 10);
+		TurnInterval = Random.Range (1, 10);
 	}
 
 	void Update () {
 
-		num2++;
+		FramesSinceTurn++;
 
-		if ( num2 > num) {
-			num2=0;
+		if ( FramesSinceTurn > TurnInterval) {
+			FramesSinceTurn=0;
 			Tr.LookAt (Target);
 
 			if (Invert) {
